@@ -126,7 +126,7 @@ Console.WriteLine($"; camera x 50: layer x {Find("Background").transform.positio
 Move(10, 0, 0);
 Meet("Door");
 Input.Press("W");
-Meet("Door", "OnTriggerStay2D");
+Scenes.Play(0.1f);
 var animations = player.GetComponent<Animator>().triggers;
 Console.Write($"job 5 W at the door: animations {string.Join(" ", animations)}, enteringDoor {player.enteringDoor}");
 Scenes.Play(0.3f);
@@ -134,13 +134,13 @@ Console.Write($"; 0.3 s: {string.Join(" ", Scenes.Get<Animator>("SceneController
 Scenes.Play(0.5f);
 Console.WriteLine($"; 0.8 s: player at {At(player)}, room index {game.roomIndex}, enteringDoor {player.enteringDoor}");
 
+Meet("Door", "OnTriggerExit2D");
 Meet("DeathZone", "OnCollisionEnter2D");
 Console.WriteLine($"job 14 death zone: health {player.health}, player {player.state}");
 
 Meet("Goal");
 Input.Press("W");
-Meet("Goal", "OnTriggerStay2D");
-Scenes.Play(2.3f);
+Scenes.Play(2.4f);
 start = Scenes.Get<StartScreenController>("StartScreen");
 Console.WriteLine($"job 6 W at the goal, 2.3 s later: animations {string.Join(" ", animations)}, CameFromLVL {PlayerPrefs.GetInt("CameFromLVL")}, scene {SceneManager.GetActiveScene().name}, {Menus()}");
 

@@ -31,19 +31,16 @@ public class DoorWay : MonoBehaviour
         }
     }
 
-    void OnTriggerStay2D(Collider2D other)
+    void Update()
     {
-        if(other.tag == "Player")
+        if(Input.GetKeyDown(KeyCode.W) && playerCanEnter == true)
         {
-            if(Input.GetKeyDown(KeyCode.W) && playerCanEnter == true)
-            {
-                // Teleport clears enteringDoor when it ends, and this check needs it false before
-                // another teleport can start.
-                if(player.enteringDoor == false){
-                    player.LockPosition();
-                    player.ToggleDoorEntryAnim();
-                    StartCoroutine(Teleport(player.gameObject.transform));
-                }
+            // Teleport clears enteringDoor when it ends, and this check needs it false before
+            // another teleport can start.
+            if(player.enteringDoor == false){
+                player.LockPosition();
+                player.ToggleDoorEntryAnim();
+                StartCoroutine(Teleport(player.gameObject.transform));
             }
         }
     }

@@ -27,15 +27,13 @@ public class GoalDoorWay : MonoBehaviour
         }
     }
 
-    void OnTriggerStay2D(Collider2D other)
+    void Update()
     {
-        if(other.tag == "Player")
+        if(Input.GetKeyDown(KeyCode.W) && playerCanEnter == true)
         {
-            if(Input.GetKeyDown(KeyCode.W) && playerCanEnter == true)
-            {
-                if(player.enteringDoor == false){
-                    StartCoroutine(FinishLevel());
-                }
+            if(player.enteringDoor == false){
+                player.enteringDoor = true;
+                StartCoroutine(FinishLevel());
             }
         }
     }

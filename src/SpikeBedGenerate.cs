@@ -20,10 +20,10 @@ public class SpikeBedGenerate : MonoBehaviour
             Instantiate(spikePrefab, new Vector2(transform.position.x + i, transform.position.y), transform.rotation);
         }
 
-        // After the loop i equals numOfSpikes. i/2 is integer division, so 5 spikes give width 5
-        // and offset 2.
+        // After the loop i equals numOfSpikes, so 5 spikes give width 5 and offset 2, centred on
+        // the middle spike.
         col.size = new Vector2(i, 1);
-        col.offset = new Vector2(i/2, 0);
+        col.offset = new Vector2((i-1)/2f, 0);
     }
 
     private void OnTriggerEnter2D(Collider2D collider)

@@ -22,7 +22,7 @@ public class JobTests
 
     static GameObject Find(string name) => GameObject.Find(name);
     void Touch(string name, string message = "OnTriggerEnter2D") => Scenes.Meet(message, Find(name), player.gameObject);
-    void PressW(string door) { Input.Press("W"); Touch(door, "OnTriggerStay2D"); }
+    void PressW() { Input.Press("W"); Scenes.Play(0.1f); }
     void Move(float x, float y, float seconds) { player.transform.position = new Vector3(x, y, 0); Scenes.Play(seconds); }
     static Enemy[] Enemies() => UnityEngine.Object.FindObjectsOfType<Enemy>();
 
@@ -84,7 +84,7 @@ public class JobTests
     {
         var transition = Scenes.Get<Animator>("SceneController").triggers;
         Touch("Door");
-        PressW("Door");
+        PressW();
         Assert.True(player.enteringDoor);
         Assert.Equal(new[] { "EnterDoor" }, player.GetComponent<Animator>().triggers);
         var before = player.transform.position;
@@ -109,12 +109,12 @@ public class JobTests
     {
         Touch("Door");
         Touch("Door", "OnTriggerExit2D");
-        PressW("Door");
+        PressW();
         Assert.False(player.enteringDoor);
         Touch("Door");
-        PressW("Door");
+        PressW();
         Scenes.Play(0.1f);
-        PressW("Door");
+        PressW();
         Scenes.Play(1f);
         Assert.Single(player.GetComponent<Animator>().triggers);
         Assert.Single(Scenes.Get<Animator>("SceneController").triggers);
@@ -125,9 +125,10 @@ public class JobTests
     {
         var animations = player.GetComponent<Animator>().triggers;
         Touch("Goal");
-        PressW("Goal");
+        PressW();
         Assert.Equal(new[] { "LevelFinished" }, animations);
-        Scenes.Play(1.9f);
+        PressW();
+        Scenes.Play(1.8f);
         Assert.Single(animations);
         Scenes.Play(0.1f);
         Assert.Equal("EnterDoor", animations[1]);
