@@ -8,7 +8,7 @@ public class InvincibilityPotatoPickup : MonoBehaviour
         {
             // Sets a 15 s invincibility timer and removes the pickup after one touch.
             other.GetComponent<Player>().SetInvincibilityTimer(15f);
-            Destroy(gameObject.gameObject);
+            Destroy(gameObject);
         }
     }
 }
