@@ -17,11 +17,11 @@ Scenes.Register();
 SceneManager.LoadScene("StartScreenScene");
 var start = Scenes.Get<StartScreenController>("StartScreen");
 string Menus() => $"start menu {On(start.startMenu)}, level select {On(start.levelSelectMenu)}, credits {On(start.credits)}, title {On(start.title.transform)}";
-Console.Write($"job 1 first launch: {Menus()}, title at {At(start.title.transform)}");
+Console.Write($"first launch: {Menus()}, title at {At(start.title.transform)}");
 Scenes.Play(3.5f);
 Console.WriteLine($"; 3.5 s later: {Menus()}");
 start.OnCreditsButton();
-Console.Write($"job 2 Credits: {Menus()}");
+Console.Write($"Credits: {Menus()}");
 start.OnBackButton();
 Console.Write($"; Back: {Menus()}");
 start.OnPlayButton();
@@ -32,8 +32,8 @@ Scenes.Play(0.1f);
 var game = Scenes.Get<Game>("Game");
 var player = Scenes.Get<Player>("Player");
 var platform = Find("MovingPlatform").transform;
-Console.WriteLine($"job 3 level 2: ChosenLVL {PlayerPrefs.GetInt("ChosenLVL")}, scene {SceneManager.GetActiveScene().name}, player at {At(player)}, Game initialized {game.isInitialized}");
-Console.Write($"job 15 platform (points x 40, 44) after one frame at {At(platform)}");
+Console.WriteLine($"level 2: ChosenLVL {PlayerPrefs.GetInt("ChosenLVL")}, scene {SceneManager.GetActiveScene().name}, player at {At(player)}, Game initialized {game.isInitialized}");
+Console.Write($"platform (points x 40, 44) after one frame at {At(platform)}");
 void Meet(string name, string message = "OnTriggerEnter2D") => Scenes.Meet(message, Find(name), player.gameObject);
 void Move(float x, float y, float seconds) { player.transform.position = new Vector3(x, y, 0); Scenes.Play(seconds); }
 
@@ -51,7 +51,7 @@ Console.WriteLine($"; off it, player stays at {At(player)}");
 
 Input.Press("Horizontal", -1);
 Scenes.Play(0.1f);
-Console.Write($"job 9 left: player at {At(player)}, facing {player.GetDirection()}");
+Console.Write($"left: player at {At(player)}, facing {player.GetDirection()}");
 Input.Press("Fire1");
 Scenes.Play(0.2f);
 var shot = Find("Shot(Clone)").transform;
@@ -64,16 +64,16 @@ Scenes.Meet("OnTriggerEnter2D", Find("Shot(Clone)"), Find("Ground"));
 Console.WriteLine($"; a shot touching Ground: {Gone("Shot(Clone)")}");
 
 Scenes.Meet("OnTriggerEnter2D", Find("HealthPotion"), Find("Ground"));
-Console.Write($"job 11 Ground touches the potion: potions {player.potionCounter}");
+Console.Write($"Ground touches the potion: potions {player.potionCounter}");
 Meet("HealthPotion");
 Console.WriteLine($"; the player: potions {player.potionCounter}, pickup {Gone("HealthPotion")}");
 
 var bed = Find("SpikeBed").GetComponent<CapsuleCollider2D>();
-Console.Write($"job 13 spikes at x {string.Join(" ", UnityEngine.Object.FindObjectsOfType<SpikeHazard>().Select(s => s.transform.position.x))}, collider size ({bed.size.x}, {bed.size.y}) offset ({bed.offset.x}, {bed.offset.y})");
+Console.Write($"spikes at x {string.Join(" ", UnityEngine.Object.FindObjectsOfType<SpikeHazard>().Select(s => s.transform.position.x))}, collider size ({bed.size.x}, {bed.size.y}) offset ({bed.offset.x}, {bed.offset.y})");
 Meet("SpikeBed");
 Console.WriteLine($"; touched: health {player.health}");
 Meet("InvincibilityPotato");
-Console.Write($"job 12 potato: invincible {player.isInvincible}, pickup {Gone("InvincibilityPotato")}");
+Console.Write($"potato: invincible {player.isInvincible}, pickup {Gone("InvincibilityPotato")}");
 Meet("SpikeBed");
 Console.Write($"; spike bed: health {player.health}");
 Scenes.Play(15f);
@@ -82,11 +82,11 @@ Console.WriteLine($"; 15 s later: invincible {player.isInvincible}, spike bed: h
 
 Meet("Room2");
 Scenes.Meet("OnTriggerEnter2D", Find("Room1"), Find("Ground"));
-Console.WriteLine($"job 7 player entered Room2, then Ground entered Room1: current room {Scenes.Get<Map>("Map").currentRoom.gameObject.name}");
+Console.WriteLine($"player entered Room2, then Ground entered Room1: current room {Scenes.Get<Map>("Map").currentRoom.gameObject.name}");
 
 Move(14, 0, 0.2f);
 var enemy = Scenes.Get<Enemy>("Enemy(Clone)");
-Console.Write($"job 8 player near the spawner: {Enemies()} enemy, child of {enemy.transform.parent.gameObject.name}, x speed {enemy.GetComponent<Rigidbody2D>().velocity.x}, Game handed {enemy.gameScrpt == game}");
+Console.Write($"player near the spawner: {Enemies()} enemy, child of {enemy.transform.parent.gameObject.name}, x speed {enemy.GetComponent<Rigidbody2D>().velocity.x}, Game handed {enemy.gameScrpt == game}");
 Move(0, 0, 0.1f);
 Console.Write($"; away: {Enemies()}");
 Move(14, 0, 0.1f);
@@ -96,7 +96,7 @@ enemy = Scenes.Get<Enemy>("Enemy(Clone)");
 Input.Press("Fire1");
 Scenes.Play(0.1f);
 Scenes.Meet("OnTriggerEnter2D", Find("Shot(Clone)"), enemy.gameObject);
-Console.Write($"job 10 shot hits the enemy: health {enemy.health}, at {At(enemy)}");
+Console.Write($"shot hits the enemy: health {enemy.health}, at {At(enemy)}");
 Scenes.Meet("OnTriggerEnter2D", Find("Shot(Clone)"), enemy.gameObject);
 var explosion = Find("Explosion(Clone)");
 Console.Write($"; again: health {enemy.health}, enemy {Gone("Enemy(Clone)")}, explosion at {At(explosion.transform)}");
@@ -111,14 +111,14 @@ player.transform.position = new Vector3(35, 6.75f, 0);
 Meet("PassThroughPlatform", "OnCollisionEnter2D");
 Input.Press("Vertical", -1);
 Scenes.Play(0.1f);
-Console.Write($"job 16 down on the pass-through platform: collider enabled {passThrough.enabled}");
+Console.Write($"down on the pass-through platform: collider enabled {passThrough.enabled}");
 Scenes.Play(1f);
 Console.WriteLine($"; 1 s later: {passThrough.enabled}");
 
 var camera = Find("Main Camera").transform;
 camera.position = new Vector3(8, 0, 0);
 Scenes.Play(0.1f);
-Console.Write($"job 17 camera x 8: layer x {Find("Background").transform.position.x}");
+Console.Write($"camera x 8: layer x {Find("Background").transform.position.x}");
 camera.position = new Vector3(50, 0, 0);
 Scenes.Play(0.2f);
 Console.WriteLine($"; camera x 50: layer x {Find("Background").transform.position.x} (startPos moved two lengths)");
@@ -128,7 +128,7 @@ Meet("Door");
 Input.Press("W");
 Scenes.Play(0.1f);
 var animations = player.GetComponent<Animator>().triggers;
-Console.Write($"job 5 W at the door: animations {string.Join(" ", animations)}, enteringDoor {player.enteringDoor}");
+Console.Write($"W at the door: animations {string.Join(" ", animations)}, enteringDoor {player.enteringDoor}");
 Scenes.Play(0.3f);
 Console.Write($"; 0.3 s: {string.Join(" ", Scenes.Get<Animator>("SceneController").triggers)}");
 Scenes.Play(0.5f);
@@ -136,16 +136,16 @@ Console.WriteLine($"; 0.8 s: player at {At(player)}, room index {game.roomIndex}
 
 Meet("Door", "OnTriggerExit2D");
 Meet("DeathZone", "OnCollisionEnter2D");
-Console.WriteLine($"job 14 death zone: health {player.health}, player {player.state}");
+Console.WriteLine($"death zone: health {player.health}, player {player.state}");
 
 Meet("Goal");
 Input.Press("W");
 Scenes.Play(2.4f);
 start = Scenes.Get<StartScreenController>("StartScreen");
-Console.WriteLine($"job 6 W at the goal, 2.3 s later: animations {string.Join(" ", animations)}, CameFromLVL {PlayerPrefs.GetInt("CameFromLVL")}, scene {SceneManager.GetActiveScene().name}, {Menus()}");
+Console.WriteLine($"W at the goal, 2.3 s later: animations {string.Join(" ", animations)}, CameFromLVL {PlayerPrefs.GetInt("CameFromLVL")}, scene {SceneManager.GetActiveScene().name}, {Menus()}");
 
 start.OnQuitButton();
-Console.WriteLine($"job 4 Quit: CameFromLVL {PlayerPrefs.GetInt("CameFromLVL")}, application quit {Application.hasQuit}");
+Console.WriteLine($"Quit: CameFromLVL {PlayerPrefs.GetInt("CameFromLVL")}, application quit {Application.hasQuit}");
 
 /// <summary>The two scenes, with the values their scene files would hold, and the host's helpers.</summary>
 public static class Scenes

@@ -6,7 +6,7 @@ using Xunit;
 // The stand-in's scene is shared state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of ../shared/JOBS.md, then the rules they rest on, on the example's scenes.</summary>
+/// <summary>One test a job of the game, then the rules they rest on, on the example's scenes.</summary>
 public class JobTests
 {
     readonly Player player;
